@@ -416,7 +416,7 @@ namespace DATISWebAutomaticUpload
             catch (Exception err)
             {
                 AutomaticUploadCommon objAutomaticUploadCommon = new AutomaticUploadCommon();
-                objAutomaticUploadCommon.LoggingUtility("Exception(DAAutomaticUpload: DeleteErrorCode): " + err.Message.ToString());
+                objAutomaticUploadCommon.LoggingUtility("Exception(DAAutomaticUpload: DeleteErrorLog): " + err.Message.ToString());
             }
             finally
             {
@@ -862,7 +862,7 @@ namespace DATISWebAutomaticUpload
             catch (Exception err)
             {
                 AutomaticUploadCommon objAutomaticUploadCommon = new AutomaticUploadCommon();
-                objAutomaticUploadCommon.LoggingUtility("Exception(DAAutomaticUpload: IsSettingsModified): " + err.Message.ToString());
+                objAutomaticUploadCommon.LoggingUtility("Exception(DAAutomaticUpload: SetSettings): " + err.Message.ToString());
             }
             finally
             {
