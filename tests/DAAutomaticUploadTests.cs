@@ -320,8 +320,8 @@ namespace DATISWebAutomaticUpload.Tests
 
             objDAAutomaticUpload.UpdateEvent(1, 12, 1);
             Assert.False(objDAAutomaticUpload.IsEventTriggered());
-            Assert.Equal(new[] { "1", "12" }, new[] { Column(Select("select iStatus from Event where iEventTypeID = 1"), "iStatus")[0],
-                Column(Select("select iErrorCode from Event where iEventTypeID = 1"), "iErrorCode")[0] });
+            DataRow drEvent = Select("select iStatus, iErrorCode from Event where iEventTypeID = 1").Rows[0];
+            Assert.Equal(new object[] { 1, 12 }, new[] { drEvent["iStatus"], drEvent["iErrorCode"] });
         }
 
         [Fact]
