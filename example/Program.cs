@@ -12,9 +12,10 @@ string strDBPath = Path.Combine(Path.GetTempPath(), "TISWebAutomaticUpload.mdb")
 File.Delete(strDBPath);
 OleDbConnection connInstall = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + strDBPath);
 connInstall.Open();
-new OleDbCommand(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "AutomaticUploadSchema.sql")), connInstall).ExecuteNonQuery();
-new OleDbCommand("insert into AccountDetail (sAccountName, sAccountFolder, bUpload, bUploadInvoke, bAccountUpdated, bUploadChart) values ('Fleet North', '/data/FleetNorth', false, false, true, true);" +
-    "insert into AccountDetail (sAccountName, sAccountFolder, bUpload, bUploadInvoke, bAccountUpdated, bUploadChart) values ('O''Brien Haulage', '/data/OBrien', false, false, true, false)", connInstall).ExecuteNonQuery();
+foreach (string strStatement in File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "AutomaticUploadSchema.sql")).Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+    new OleDbCommand(strStatement, connInstall).ExecuteNonQuery();
+new OleDbCommand("insert into AccountDetail (sAccountName, sAccountFolder, bUpload, bUploadInvoke, bAccountUpdated, bUploadChart) values ('Fleet North', '/data/FleetNorth', false, false, true, true)", connInstall).ExecuteNonQuery();
+new OleDbCommand("insert into AccountDetail (sAccountName, sAccountFolder, bUpload, bUploadInvoke, bAccountUpdated, bUploadChart) values ('O''Brien Haulage', '/data/OBrien', false, false, true, false)", connInstall).ExecuteNonQuery();
 connInstall.Close();
 Registry.LocalMachine.CreateSubKey(@"SOFTWARE\TIS-WebAutomaticUpload").SetValue("DBPath", strDBPath);
 

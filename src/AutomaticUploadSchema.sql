@@ -1,4 +1,3 @@
--- The service's Access database: the tables that DAAutomaticUpload reads and writes. The Event table is made by DAAutomaticUpload.CreateTable.
 CREATE TABLE UserSettings (lSettingID AUTOINCREMENT PRIMARY KEY, sParamName TEXT, sUserSetting TEXT);
 INSERT INTO UserSettings (lSettingID, sParamName, sUserSetting) VALUES (10, 'SettingsModified', '0');
 INSERT INTO UserSettings (lSettingID, sParamName, sUserSetting) VALUES (11, 'DownloadUpdates', '0');

@@ -1,6 +1,6 @@
 // Stand-in for System.Data.OleDb.OleDbCommand: runs Jet SQL on the SQLite database of an
 // OleDbConnection, rewriting what SQLite does not take (Select Top N, AUTOINCREMENT PRIMARY KEY),
-// and reads rows through OleDbDataReader, which gives Jet's column types.
+// and reads rows through OleDbDataReader, which gives Jet's column types. Like Jet, it takes one statement a command.
 using System.Data.Common;
 using System.Text.RegularExpressions;
 using Microsoft.Data.Sqlite;
@@ -21,7 +21,12 @@ namespace System.Data.OleDb
         public override string CommandText
         {
             get { return base.CommandText; }
-            set { base.CommandText = ToSqlite(value); }
+            set
+            {
+                if (Regex.IsMatch(Regex.Replace(value, "'[^']*'", ""), @";\s*\S"))
+                    throw new InvalidOperationException("Characters found after end of SQL statement.");
+                base.CommandText = ToSqlite(value);
+            }
         }
 
         public new OleDbDataReader ExecuteReader()

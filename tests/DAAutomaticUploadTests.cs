@@ -24,7 +24,8 @@ namespace DATISWebAutomaticUpload.Tests
 
         public DAAutomaticUploadTests()
         {
-            Execute(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "AutomaticUploadSchema.sql")));
+            foreach (string strStatement in File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "AutomaticUploadSchema.sql")).Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+                Execute(strStatement);
             Registry.LocalMachine.CreateSubKey(@"SOFTWARE\TIS-WebAutomaticUpload").SetValue("DBPath", strDBPath);
         }
 
@@ -237,7 +238,8 @@ namespace DATISWebAutomaticUpload.Tests
                 objDAAutomaticUpload.AddUpdateFileDetailsInDB(ref files[i]);
             for (int i = 0; i < charts.Length; i++)
                 objDAAutomaticUpload.AddUpdateChartDetailsInDB(ref charts[i]);
-            Execute("update UploadedFileHistory set dtFileTransferDate = null; update UploadedChartHistory set dtVDMLTransferDate = null");
+            Execute("update UploadedFileHistory set dtFileTransferDate = null");
+            Execute("update UploadedChartHistory set dtVDMLTransferDate = null");
 
             DataSet dsFiles = new DataSet(), dsCharts = new DataSet();
             objDAAutomaticUpload.GetFilesInRetry(ref dsFiles, 1, 0);
@@ -297,7 +299,8 @@ namespace DATISWebAutomaticUpload.Tests
         [Fact]
         public void Languages_AreReadIntoTheLanguagesTable()
         {
-            Execute("insert into Languages values ('en', 'en-GB'); insert into Languages values ('de', 'de-DE')");
+            Execute("insert into Languages values ('en', 'en-GB')");
+            Execute("insert into Languages values ('de', 'de-DE')");
             DataSet dsLanguages = new DataSet();
             objDAAutomaticUpload.GetLanguageDetails(ref dsLanguages);
             Assert.Equal(new[] { "en", "de" }, Column(dsLanguages.Tables["Languages"], "sLangShortCode"));
@@ -312,8 +315,8 @@ namespace DATISWebAutomaticUpload.Tests
             Assert.True(objDAAutomaticUpload.IsTableExist("Event"));
             Assert.False(objDAAutomaticUpload.IsEventTriggered());
 
-            Execute("insert into Event (iEventTypeID, sParameter, iStatus, iErrorCode) values (2, 'done', 1, 0); " +
-                "insert into Event (iEventTypeID, sParameter, iStatus, iErrorCode) values (1, 'http://localhost/TIS-Web', 0, 0)");
+            Execute("insert into Event (iEventTypeID, sParameter, iStatus, iErrorCode) values (2, 'done', 1, 0)");
+            Execute("insert into Event (iEventTypeID, sParameter, iStatus, iErrorCode) values (1, 'http://localhost/TIS-Web', 0, 0)");
             Assert.True(objDAAutomaticUpload.IsEventTriggered());
             Assert.Equal(1, objDAAutomaticUpload.GetEventType());
             Assert.Equal("http://localhost/TIS-Web", objDAAutomaticUpload.GetServerURL());
