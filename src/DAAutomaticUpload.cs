@@ -243,7 +243,7 @@ namespace DATISWebAutomaticUpload
                 if (foundRows.Length != 0)
                 {
                     int RowIndex = dsUploadTransferDetails.Tables[0].Rows.IndexOf(foundRows[0]);
-                    dsUploadTransferDetails.Tables[0].Rows[RowIndex]["dtFileTransferDate"] = System.DateTime.Now; ;
+                    dsUploadTransferDetails.Tables[0].Rows[RowIndex]["dtFileTransferDate"] = System.DateTime.Now;
                     dsUploadTransferDetails.Tables[0].Rows[RowIndex]["lTransferStatus"] = objVOUploadFile.UploadStatus;
                     dsUploadTransferDetails.Tables[0].Rows[RowIndex]["lTransferErrorCode"] = objVOUploadFile.ErrorCode;
                     dsUploadTransferDetails.Tables[0].Rows[RowIndex]["lRetryInstanceID"] = objVOUploadFile.RetryInstance;
@@ -329,7 +329,7 @@ namespace DATISWebAutomaticUpload
                 if (foundRows.Length != 0)
                 {
                     int RowIndex = dsUploadTransferDetails.Tables[0].Rows.IndexOf(foundRows[0]);
-                    dsUploadTransferDetails.Tables[0].Rows[RowIndex]["dtVDMLTransferDate"] = System.DateTime.Now; ;
+                    dsUploadTransferDetails.Tables[0].Rows[RowIndex]["dtVDMLTransferDate"] = System.DateTime.Now;
                     dsUploadTransferDetails.Tables[0].Rows[RowIndex]["lVDMLStatus"] = objVOVDMLChart.UploadStatus;
                     dsUploadTransferDetails.Tables[0].Rows[RowIndex]["sInternalVDMLName"] = objVOVDMLChart.InternalVDMLName;
                     dsUploadTransferDetails.Tables[0].Rows[RowIndex]["lRetryInstanceID"] = objVOVDMLChart.RetryInstance;
@@ -995,7 +995,6 @@ namespace DATISWebAutomaticUpload
             }
             catch (Exception)
             {
-                AutomaticUploadCommon objUploadCommon = new AutomaticUploadCommon();
                 return iEventType;
             }
             finally
@@ -1073,9 +1072,9 @@ namespace DATISWebAutomaticUpload
 				connAutomaticUpload.Open();
 			
 				string[] restrictions = {null, null, sTableName};
-				DataTable schemaDS = connAutomaticUpload.GetSchema("tables", restrictions);
+				DataTable dtSchema = connAutomaticUpload.GetSchema("tables", restrictions);
 				
-				if(schemaDS.Rows.Count > 0)
+				if(dtSchema.Rows.Count > 0)
                     return true;
 				else
 					return false;
@@ -1098,8 +1097,7 @@ namespace DATISWebAutomaticUpload
 
             try
             {
-                OleDbCommand objCmdCreateTable = null;
-				objCmdCreateTable = new OleDbCommand("CREATE TABLE Event (iEventID AUTOINCREMENT PRIMARY KEY,iEventTypeID INTEGER,sParameter TEXT(50),iStatus INTEGER,iErrorCode INTEGER)", connAutomaticUpload);
+                OleDbCommand objCmdCreateTable = new OleDbCommand("CREATE TABLE Event (iEventID AUTOINCREMENT PRIMARY KEY,iEventTypeID INTEGER,sParameter TEXT(50),iStatus INTEGER,iErrorCode INTEGER)", connAutomaticUpload);
 				connAutomaticUpload.Open();
                 objCmdCreateTable.ExecuteNonQuery(); 
             }
