@@ -14,7 +14,7 @@ using Xunit;
 namespace DATISWebAutomaticUpload.Tests
 {
     /// <summary>
-    /// The public calls of DAAutomaticUpload, each on a new database made from the schema in src/ and named in the registry,
+    /// The public calls of DAAutomaticUpload, a test for each group that serves one purpose, each on a new database made from the schema in src/ and named in the registry,
     /// as the installer does.
     /// </summary>
     public class DAAutomaticUploadTests : IDisposable
